@@ -52,6 +52,9 @@ public sealed class GameRun : IDisposable
         if (debug)
             start.ArgumentList.Add("--debug");
         start.Environment["HTTP_PROXY"] = "http://127.0.0.1:" + Port;
+        start.Environment.Remove("http_proxy");
+        start.Environment.Remove("no_proxy");
+        start.Environment.Remove("NO_PROXY");
         using (Process p = Process.Start(start))
         {
             var output = p.StandardOutput.ReadToEndAsync();

@@ -46,6 +46,9 @@ public class StoreTests
         using (GameRun run = new GameRun())
         {
             Environment.SetEnvironmentVariable("HTTP_PROXY", "http://127.0.0.1:" + run.Port);
+            Environment.SetEnvironmentVariable("http_proxy", null);
+            Environment.SetEnvironmentVariable("no_proxy", null);
+            Environment.SetEnvironmentVariable("NO_PROXY", null);
             Program.Home = GameRun.PlayerDir;
             PaySDK.AnswerPaid(true);
             StringWriter output = new StringWriter();

@@ -38,6 +38,18 @@ public class StoryTests
     }
 
     [Fact]
+    public void TapsAreIgnoredUntilTheGateOpens()
+    {
+        using (GameRun run = new GameRun())
+        {
+            // Loading takes frames of the tap's half second, and the gate then stays shut 0.35 s.
+            string output = run.Play("wait 1\nclick HomePanel/Home/Des/Info/Btn_Enter\n" + GameRun.Tap + "show\n" + GameRun.Tap + "show\n");
+            Assert.Single(Bubbles(GameRun.Screen(output, 0)));
+            Assert.Equal(2, Bubbles(GameRun.Screen(output, 1)).Length);
+        }
+    }
+
+    [Fact]
     public void WithNoChickenLeftNothingStarts()
     {
         using (GameRun run = new GameRun())
@@ -125,6 +137,7 @@ public class StoryTests
             Assert.True((bool)stories[0]["isPass"]);
             Assert.True((bool)stories[1]["isLoad"]);
             Assert.False((bool)stories[2]["isLoad"]);
+            Assert.Contains("node HomePanel/Home/Grid/Item_2/Icon", GameRun.Screen(run.Play("wait 1\nshow\n")));
         }
     }
 

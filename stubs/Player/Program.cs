@@ -1,6 +1,8 @@
 // Stand-in for the Unity player: it sets the paths, makes the scene roots (UIRoot and Logic with
 // MainControl, CoroutineRunner and ClickControl) and the nodes that start hidden, runs frames of
 // 1/30 s, and takes commands from stdin, a line each: click, type, key, wait, show, focus, quit.
+// Of the scene it also makes the debug panel's jump field, which the scripts read but never look up
+// before a tap on Jump.
 using System;
 using System.Globalization;
 using System.IO;

@@ -33,8 +33,6 @@ namespace UnityEngine
 
         public void Play() { isPlaying = clip != null; }
 
-        public void Stop() { isPlaying = false; }
-
         public void PlayOneShot(AudioClip clip) { oneShot = clip; }
     }
 
