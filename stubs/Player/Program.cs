@@ -180,7 +180,6 @@ public static class Program
     {
         if (!go.activeSelf)
             return;
-        bool shown = false;
         UILabel label = go.FindComponent<UILabel>();
         if (label != null)
             output.WriteLine("label " + path + ": " + label.text.Replace("\n", "\\n"));
@@ -196,7 +195,7 @@ public static class Program
         UIProgressBar bar = go.FindComponent<UIProgressBar>();
         if (bar != null)
             output.WriteLine("bar " + path + ": " + bar.value.ToString("0.##", CultureInfo.InvariantCulture));
-        shown = label != null || texture != null || sprite != null || button != null || bar != null;
+        bool shown = label != null || texture != null || sprite != null || button != null || bar != null;
         int children = 0;
         foreach (Transform child in go.transform)
         {
