@@ -29,11 +29,7 @@ public class AndroidLogic
     /// </summary>
     public void BuyChicken()
     {
-        PaySDK.Pay("chicken", (paid) =>
-        {
-            if (!paid) { PayFail(); return; }
-            PlayerInfo.ChickenFull();
-        });
+        Buy("chicken", PlayerInfo.ChickenFull);
     }
 
     /// <summary>
@@ -41,9 +37,8 @@ public class AndroidLogic
     /// </summary>
     public void UnLockPlot(int index)
     {
-        PaySDK.Pay("plot_" + (index + 4), (paid) =>
+        Buy("plot_" + (index + 4), () =>
         {
-            if (!paid) { PayFail(); return; }
             char[] state = PlayerInfo.PlotUnlockState.ToCharArray();
             state[index + 3] = '1';
             HTTPSend.BuyPlot(new string(state), PlayerInfo.MaxChicken ? "1" : "0", BuySync);
@@ -55,9 +50,8 @@ public class AndroidLogic
     /// </summary>
     public void PlotAllUnlock()
     {
-        PaySDK.Pay("plot_all", (paid) =>
+        Buy("plot_all", () =>
         {
-            if (!paid) { PayFail(); return; }
             string state = PlayerInfo.PlotUnlockState.Substring(0, 3) + "111111111";
             HTTPSend.BuyPlot(state, PlayerInfo.MaxChicken ? "1" : "0", BuySync);
         });
@@ -68,10 +62,21 @@ public class AndroidLogic
     /// </summary>
     public void BuyChickenMax()
     {
-        PaySDK.Pay("chicken_max", (paid) =>
+        Buy("chicken_max", () => HTTPSend.BuyPlot(PlayerInfo.PlotUnlockState, "1", BuySync));
+    }
+
+    /// <summary>
+    /// Asks the payment SDK to charge for the item: when paid, onPaid runs; when not, the player is
+    /// told and nothing changes.
+    /// </summary>
+    void Buy(string item, EventDelegate.Callback onPaid)
+    {
+        PaySDK.Pay(item, (paid) =>
         {
-            if (!paid) { PayFail(); return; }
-            HTTPSend.BuyPlot(PlayerInfo.PlotUnlockState, "1", BuySync);
+            if (paid)
+                onPaid();
+            else
+                ViewMsg.SimpleOpen("支付未完成");
         });
     }
 
@@ -89,10 +94,5 @@ public class AndroidLogic
                 ViewHome.UnlockItem(i);
             }
         }
-    }
-
-    void PayFail()
-    {
-        ViewMsg.SimpleOpen("支付未完成");
     }
 }

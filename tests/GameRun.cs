@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -82,11 +81,6 @@ public sealed class GameRun : IDisposable
     public static string Screen(string output, int n = 0)
     {
         return Regex.Matches(output, @"\[screen\]\n(.*?)\[end\]", RegexOptions.Singleline)[n].Groups[1].Value;
-    }
-
-    public static string LastScreen(string output)
-    {
-        return Regex.Matches(output, @"\[screen\]\n(.*?)\[end\]", RegexOptions.Singleline).Last().Groups[1].Value;
     }
 
     /// <summary>

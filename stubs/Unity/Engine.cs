@@ -355,9 +355,8 @@ namespace UnityEngine
                 GameObject go = o as GameObject;
                 if (go == null)
                     continue;
-                go.transform.parent = null;
                 go.destroyed = true;
-                roots.Remove(go);
+                go.transform.parent = null;
             }
             destroyQueue.Clear();
             Input.EndFrame();
