@@ -82,6 +82,9 @@ public class StoryTests
             Assert.Contains("node " + Dialog + "View/RoleContainer/Role_1(Clone) at (100, 100, 100)", third);
             Assert.DoesNotContain("View/Widget/Widget", third);
             Assert.Equal("她转身离开，只剩下我们两个人。", Bubbles(third).Last());
+            // The second line wraps: its two-line bubble stands 90 above the one before, a one-line bubble 80.
+            var rows = Regex.Matches(third, Regex.Escape("sprite " + Dialog + "DialogArea/SourceItem(Clone):  at (-200, ") + @"(\d+)").Select(m => m.Groups[1].Value);
+            Assert.Equal(new[] { "80", "170", "250" }, rows.ToArray());
         }
     }
 

@@ -164,10 +164,7 @@ namespace UnityEngine
         }
     }
 
-    public class Behaviour : Component
-    {
-        public bool enabled = true;
-    }
+    public class Behaviour : Component { }
 
     public class MonoBehaviour : Behaviour
     {
@@ -411,7 +408,7 @@ namespace UnityEngine
             foreach (GameObject root in roots.ToArray())
                 foreach (GameObject go in Walk(root, true))
                     foreach (Component c in go.components)
-                        if (c is MonoBehaviour && ((MonoBehaviour)c).enabled)
+                        if (c is MonoBehaviour)
                             list.Add((MonoBehaviour)c);
             return list;
         }

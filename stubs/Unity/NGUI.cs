@@ -1,6 +1,7 @@
-// Stand-in for the NGUI plug-in: widgets, labels, sprites, textures, panels, buttons (a tap runs
-// OnClick as NGUI's UICamera sends it), progress bars, inputs, event delegates, the typewriter,
-// AddChild, the debug log and NGUIJson (handed on to System.Text.Json).
+// Stand-in for the NGUI plug-in: widgets, labels (their height follows their wrapped text), sprites,
+// textures, panels, buttons (a tap runs OnClick as NGUI's UICamera sends it), progress bars,
+// inputs, event delegates, the typewriter, AddChild, the debug log and NGUIJson (handed on to
+// System.Text.Json).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,7 +14,8 @@ using UnityEngine;
 public class UIWidget : MonoBehaviour
 {
     public Color color = Color.white;
-    public int height = 20;
+    public int width = 400;
+    public virtual int height { get; set; } = 20;
 
     /// <summary>
     /// Sizes the widget to its art's native size; the placeholder art has none, so the size stays.
@@ -24,6 +26,35 @@ public class UIWidget : MonoBehaviour
 public class UILabel : UIWidget
 {
     public string text = "";
+    public int fontSize = 20;
+
+    /// <summary>
+    /// The text's height: each line break and each wrap at the label's width starts a line one
+    /// font size high. A wide (CJK) character takes the font size, any other half of it.
+    /// </summary>
+    public override int height
+    {
+        get
+        {
+            int lines = 0;
+            foreach (string paragraph in text.Split('\n'))
+            {
+                lines++;
+                int x = 0;
+                foreach (char c in paragraph)
+                {
+                    int w = c > 0xFF ? fontSize : fontSize / 2;
+                    if (x > 0 && x + w > width)
+                    {
+                        lines++;
+                        x = 0;
+                    }
+                    x += w;
+                }
+            }
+            return lines * fontSize;
+        }
+    }
 }
 
 public class UISprite : UIWidget
