@@ -91,6 +91,7 @@ public class DataBase
 		yield return www;
 		if(www.error!=null){
 			NGUIDebug.Log("err:"+www.error);		
+			yield break;
 		}
 		
 		File.WriteAllBytes(dynamicPath+file,www.bytes);
@@ -104,6 +105,11 @@ public class DataBase
         // ".../GameAsset/story_3/data" and writes Progress.txt and data beside each other.
         WWW www = new WWW(defaultPath + file+"data");
         yield return www;
+        if (www.error != null)
+        {
+            NGUIDebug.Log("err:" + www.error);
+            yield break;
+        }
         AssetBundle bundle = www.assetBundle;
         TextAsset progress = bundle.LoadAsset<TextAsset>("Progress");
         ES2.Save<string>(progress.text,dynamicPath + file + "Progress.txt");

@@ -143,7 +143,7 @@ public class DialogControl
         {
             int temp = score;
             //取分数最后2位数
-            if (temp > 100)
+            if (temp >= 100)
             {
                 string ts = temp.ToString();
                 string tp = ts.Substring(ts.Length - 2, 2);

@@ -175,30 +175,31 @@ public class PlotData : MonoBehaviour {
         else
         {
             assetPublic = assetWww.assetBundle;
+
+            UnityEngine.Object[] assets = assetPublic.LoadAllAssets();
+            // Unload(false) frees the bundle but keeps the already loaded objects usable.
+            assetPublic.Unload(false);
+            foreach (UnityEngine.Object o in assets)
+            {
+                if (o.name.StartsWith("bg"))
+                {
+                    // Names have a two-letter prefix and one separator, and the rest is the id:
+                    // "bg_12" gives 12. The public and story bundles fill the same dictionaries, so a
+                    // repeated id makes Add throw.
+                    bgImageList.Add(byte.Parse(o.name.Substring(3)), (Texture)o);
+                }
+                else if (o.name.StartsWith("mu"))
+                {
+                    soundList.Add(byte.Parse(o.name.Substring(3)), (AudioClip)o);
+                }
+                else if (o.name.StartsWith("wi"))
+                {
+                    widgetList.Add(int.Parse(o.name.Substring(3)), (Texture)o);
+                }
+            }
+            NGUIDebug.Log("公共资源加载成功:");
         }
-        
-        UnityEngine.Object[] assets = assetPublic.LoadAllAssets();
-        // Unload(false) frees the bundle but keeps the already loaded objects usable.
-        assetPublic.Unload(false);
-        foreach (UnityEngine.Object o in assets)
-        {
-            if (o.name.StartsWith("bg"))
-            {
-                // Names have a two-letter prefix and one separator, and the rest is the id:
-                // "bg_12" gives 12. The public and story bundles fill the same dictionaries, so a
-                // repeated id makes Add throw.
-                bgImageList.Add(byte.Parse(o.name.Substring(3)), (Texture)o);
-            }
-            else if (o.name.StartsWith("mu"))
-            {
-                soundList.Add(byte.Parse(o.name.Substring(3)), (AudioClip)o);
-            }
-            else if (o.name.StartsWith("wi"))
-            {
-                widgetList.Add(int.Parse(o.name.Substring(3)), (Texture)o);
-            }
-        }
-        NGUIDebug.Log("公共资源加载成功:");
+        assetWww.Dispose();
         //剧本资源
         NGUIDebug.Log("私有资源加载：" +  path + "GameAsset/story_" + plotID + "/asset");
         assetWww = new WWW( path + "GameAsset/story_" + plotID + "/asset");
@@ -210,7 +211,7 @@ public class PlotData : MonoBehaviour {
         else
         {
             assetPrivate = assetWww.assetBundle;
-            assets = assetPrivate.LoadAllAssets();
+            UnityEngine.Object[] assets = assetPrivate.LoadAllAssets();
             assetPrivate.Unload(false);
             foreach (UnityEngine.Object o in assets)
             {
@@ -455,6 +456,7 @@ public class PlotData : MonoBehaviour {
                 roleList.Add(byte.Parse(((UnityEngine.Object)o).name.Substring(5)), roleOb.GetComponent<Role>());
             }
         }
+        assetWww.Dispose();
         NGUIDebug.Log("角色加载加载成功:" + roleList.Count);
     }
 

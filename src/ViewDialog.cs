@@ -117,6 +117,7 @@ using UnityEngine;
             if (obj == null) continue;
             // Roles are shared objects reused from PlotData. A role left over from the previous
             // script has already been moved to 100,100,100 by the loop above.
+            PlotData.GetRole(obj.roleId).posX = (obj.movePos.x);
             Transform role = PlotData.GetRole(obj.roleId).transform;
             //方向
             role.localScale = new Vector3(obj.ratio, Mathf.Abs(obj.ratio));

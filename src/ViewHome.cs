@@ -132,11 +132,13 @@ public class ViewHome
         byte id = byte.Parse(UIButton.current.name.Substring(5));
         if (curSelectID != id)
         {
-            // The new id is stored even when the story is locked. Tapping the same locked item
-            // again then shows no message.
+            // A locked story gives its message and the shown story stays selected.
+            byte preID = curSelectID;
             curSelectID = id;           
            if( PlotCheck())
             SelectPlot(curSelectID);
+           else
+            curSelectID = preID;
         }
 
        

@@ -27,6 +27,7 @@ public sealed class GameRun : IDisposable
     public readonly string Save = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
     public readonly int Port = FreePort();
     readonly GameServer server;
+    string player = PlayerDir;
 
     public GameRun(string version = "1.0", bool serve = true)
     {
@@ -45,7 +46,7 @@ public sealed class GameRun : IDisposable
             UseShellExecute = false,
             StandardOutputEncoding = Encoding.UTF8,
         };
-        start.ArgumentList.Add(Path.Combine(PlayerDir, "Player.dll"));
+        start.ArgumentList.Add(Path.Combine(player, "Player.dll"));
         start.ArgumentList.Add("--save");
         start.ArgumentList.Add(Save);
         if (debug)
@@ -73,6 +74,19 @@ public sealed class GameRun : IDisposable
             }
             return output.Result;
         }
+    }
+
+    /// <summary>
+    /// Later plays run a copy of the Player whose StreamingAssets lack the file at path.
+    /// </summary>
+    public void Remove(string path)
+    {
+        player = Save + "-player";
+        foreach (string dir in Directory.GetDirectories(PlayerDir, "*", SearchOption.AllDirectories))
+            Directory.CreateDirectory(player + dir.Substring(PlayerDir.Length));
+        foreach (string file in Directory.GetFiles(PlayerDir, "*", SearchOption.AllDirectories))
+            File.Copy(file, player + file.Substring(PlayerDir.Length));
+        File.Delete(Path.Combine(player, "StreamingAssets", path));
     }
 
     /// <summary>
@@ -108,5 +122,7 @@ public sealed class GameRun : IDisposable
             server.Stop();
         if (Directory.Exists(Save))
             Directory.Delete(Save, true);
+        if (player != PlayerDir)
+            Directory.Delete(player, true);
     }
 }

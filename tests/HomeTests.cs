@@ -80,8 +80,10 @@ public class HomeTests
     {
         using (GameRun run = new GameRun())
         {
+            // A tap on a locked story leaves the passed story 1 chosen.
             string output = run.Play("wait 1\nclick " + Info + "Btn_Favorite\nshow\n" + GameRun.Win +
-                "click GamePanel/GameResultPanel/Menu/btn_Quit\nclick " + Info + "Btn_Favorite\nshow\n" +
+                "click GamePanel/GameResultPanel/Menu/btn_Quit\nclick HomePanel/Home/Grid/Item_3\nclick " + Info +
+                "Btn_Favorite\nshow\n" +
                 "click HomePanel/Home/Des/Picture/Btn_Back\nshow\n");
             Assert.Contains("label MsgPanel/Content/Label: 过关后解锁", GameRun.Screen(output, 0));
             Assert.DoesNotContain("HomePanel/Home/Des/Picture", GameRun.Screen(output, 0));

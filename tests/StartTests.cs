@@ -25,6 +25,15 @@ public class StartTests
             Assert.True(File.Exists(run.Saved("GameAsset/story_12/Progress.txt")));
             Assert.True(File.Exists(run.Saved("GameAsset/story_12/data")));
         }
+        using (GameRun run = new GameRun())
+        {
+            // A story bundle that fails to load is logged, and the copy goes on.
+            run.Remove("GameAsset/story_5/data");
+            string output = run.Play("wait 1\n");
+            Assert.Contains("err:", output);
+            Assert.DoesNotContain("[error]", output);
+            Assert.True(File.Exists(run.Saved("GameAsset/story_6/Progress.txt")));
+        }
     }
 
     [Fact]

@@ -35,6 +35,14 @@ public class StoryTests
             Assert.Contains("audio mu_1 playing", screen);
             Assert.Contains("sprite " + Dialog + "View/RoleContainer/Role_1(Clone)/curFace: 1", screen);
         }
+        using (GameRun run = new GameRun())
+        {
+            // Without the public bundle the story's own assets still load.
+            run.Remove("GameAsset/public/asset");
+            string output = run.Play("wait 1\n" + GameRun.Enter);
+            Assert.Contains("公共资源加载失败", output);
+            Assert.Contains("私有资源加载成功", output);
+        }
     }
 
     [Fact]
