@@ -281,8 +281,8 @@ public class DialogControl
             int value = int.Parse(eventInfo[1]);
             if (eventInfo[0] == "1") //剧情跳转判断
             {
-                if (score >= value) { var temp = int.Parse(eventInfo[2]); CheckNextChoose(temp); }
-                else { var temp = int.Parse(eventInfo[3]); CheckNextChoose(temp); }
+                if (score >= value) { CheckNextChoose(int.Parse(eventInfo[2])); }
+                else { CheckNextChoose(int.Parse(eventInfo[3])); }
             }
             else if (eventInfo[0] == "2") ////剧情选项判断
             {

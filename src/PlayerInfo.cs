@@ -55,7 +55,7 @@ public class PlayerInfo : MonoBehaviour {
 		id=table["ID"].ToString();
 		plotUnlockState=table["PlotUnlockState"].ToString();
 		// Only the exact string "1" sets the flag; anything else clears it.
-		maxChicken=table["MaxChicken"].ToString().Equals("1")?true:false;
+		maxChicken=table["MaxChicken"].ToString().Equals("1");
 		VersionCheck(table["Version"].ToString());
 
 	}

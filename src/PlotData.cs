@@ -450,10 +450,10 @@ public class PlotData : MonoBehaviour {
 
             foreach (UnityEngine.GameObject o in assets)
             {
-            GameObject roleOb = NGUITools.AddChild(ViewDialog.RoleContainer.gameObject, (GameObject)o);
+            GameObject roleOb = NGUITools.AddChild(ViewDialog.RoleContainer.gameObject, o);
                 roleOb.transform.position = Vector3.one * 100;
                 // The id is the name after five characters: "Role_3" gives 3.
-                roleList.Add(byte.Parse(((UnityEngine.Object)o).name.Substring(5)), roleOb.GetComponent<Role>());
+                roleList.Add(byte.Parse(o.name.Substring(5)), roleOb.GetComponent<Role>());
             }
         }
         assetWww.Dispose();
@@ -541,7 +541,7 @@ public class PlotData : MonoBehaviour {
 				progress++;
 			}
 		}
-		float pro=progress/(float)((Hashtable)progressData["btn"]).Count;
+		float pro=progress/(float)btn.Count;
         pro += PlotManage.PlotFailCount() / 100f;
         pro=Mathf.Min(pro,1);
         return pro;

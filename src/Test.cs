@@ -61,8 +61,7 @@ public class Test : MonoBehaviour
         for (int i = 0; i < ss.Count; i++)
         {
             Hashtable hh = (Hashtable)ss[i];
-            string s = hh["eventId"].ToString();
-            stt[i] = s;
+            stt[i] = hh["eventId"].ToString();
         }
         File.WriteAllLines(DataBase.dynamicPath + "tmp.txt", stt);
         Debug.Log("exprot ok");

@@ -61,10 +61,8 @@ public class ViewChoose
             // The button name holds the button id; JumpToStep parses it back with int.Parse, so it
             // must stay a plain integer string.
             btns[i].name = select.btns[i].ToString();
-            BtnObject tt = PlotData.GetBtn(select.btns[i]);
-            int textId = tt.textId;
-            int eventId = tt.eventId;
-            btns[i].Find("Label").GetComponent<UILabel>().text = PlotData.GetText(textId);
+            BtnObject btn = PlotData.GetBtn(select.btns[i]);
+            btns[i].Find("Label").GetComponent<UILabel>().text = PlotData.GetText(btn.textId);
             tts.Add(btns[i]);
         }
         for (int i = 0; i < loops; i++)  //打乱顺序

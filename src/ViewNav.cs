@@ -50,7 +50,7 @@ public class ViewNav
             return;
         // Hides the page being left before showing the new one, so only one page is visible.
         curPanel.SetActive(false);
-        Home.gameObject.SetActive(true);
+        Home.SetActive(true);
         curPanel = Home;
     }
     static void OpenStore()

@@ -40,10 +40,10 @@ public class ViewOption
         Info.Find("ID").GetComponent<UILabel>().text = "用户ID:" + PlayerInfo.ID;
 
         Transform System = Panel.transform.Find("System");
-        UIButton btn_sound = System.transform.Find("Sound/Btn_OnOff").GetComponent<UIButton>();
-        UIButton btn_Music = System.transform.Find("Music/Btn_OnOff").GetComponent<UIButton>();
-        soundoff = System.transform.Find("Sound/Btn_OnOff/Off").GetComponent<UIButton>();
-        musicOff = System.transform.Find("Music/Btn_OnOff/Off").GetComponent<UIButton>();
+        UIButton btn_sound = System.Find("Sound/Btn_OnOff").GetComponent<UIButton>();
+        UIButton btn_Music = System.Find("Music/Btn_OnOff").GetComponent<UIButton>();
+        soundoff = System.Find("Sound/Btn_OnOff/Off").GetComponent<UIButton>();
+        musicOff = System.Find("Music/Btn_OnOff/Off").GetComponent<UIButton>();
         EventDelegate.Set(btn_sound.onClick, CloseSound);
         EventDelegate.Set(btn_Music.onClick, CloseMusic);
         EventDelegate.Set(soundoff.onClick, OpenSound);

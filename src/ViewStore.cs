@@ -42,13 +42,12 @@ public class ViewStore {
 
     public static void InfoSync()
     {
-        string unlockStr =  PlayerInfo.PlotUnlockState;
-        char[] plotArr =  unlockStr.ToCharArray();
+        char[] plotArr =  PlayerInfo.PlotUnlockState.ToCharArray();
         for (int i = 0; i < 9;++i )
         {
             // Grid item i reads state character i+3, so the string needs at least 12 characters;
             // item 0 reads index 3.
-            bool isUnlock = plotArr[i+3].ToString().Equals("1")?true:false;
+            bool isUnlock = plotArr[i+3].ToString().Equals("1");
             UIButton plotBtn = Panel.transform.Find("Grid/Item_" + i).GetComponent<UIButton>();
             // Only unlocks are applied; a button already disabled stays disabled even if its state
             // reads locked.
