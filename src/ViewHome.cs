@@ -202,9 +202,9 @@ public class ViewHome
             // Staggered pop-in by position. Items 1 to 6 start at 0.05, 0.15, … 0.55 s. Items 7 to
             // 12 start at 0.1, 0.2, … 0.6 s.
             if (i <= 6)
-                temp.DOScale(new Vector3(0, 0, 0), 0.4f).From().SetDelay((i * 2 - 1) * 0.05f);
+                temp.DOScale(Vector3.zero, 0.4f).From().SetDelay((i * 2 - 1) * 0.05f);
             else
-                temp.DOScale(new Vector3(0, 0, 0), 0.4f).From().SetDelay((i % 7 * 2 + 2) * 0.05f);
+                temp.DOScale(Vector3.zero, 0.4f).From().SetDelay((i % 7 * 2 + 2) * 0.05f);
         }
 
         SelectPlot(1);
