@@ -263,14 +263,14 @@ public class PlotData : MonoBehaviour {
         else
         {
             AssetBundle bundle = assetWww.assetBundle;
-            TextAsset baseEvent = bundle.LoadAsset<TextAsset>("BaseEvent");
-            ReadBaseEvent(baseEvent.text);
-            baseEvent = bundle.LoadAsset<TextAsset>("ChooseList");
-            ReadChooseList(baseEvent.text);
-            baseEvent = bundle.LoadAsset<TextAsset>("ButtonList");
-            ReadBtnList(baseEvent.text);
-            baseEvent = bundle.LoadAsset<TextAsset>("Dialog");
-            ReadDialog(baseEvent.text);
+            TextAsset table = bundle.LoadAsset<TextAsset>("BaseEvent");
+            ReadBaseEvent(table.text);
+            table = bundle.LoadAsset<TextAsset>("ChooseList");
+            ReadChooseList(table.text);
+            table = bundle.LoadAsset<TextAsset>("ButtonList");
+            ReadBtnList(table.text);
+            table = bundle.LoadAsset<TextAsset>("Dialog");
+            ReadDialog(table.text);
             bundle.Unload(false);
         }
 
@@ -403,12 +403,12 @@ public class PlotData : MonoBehaviour {
             Hashtable table = (Hashtable)dataArr[i];
             int id = int.Parse(table["id"].ToString());
             int nextId = int.Parse(table["nextId"].ToString());
-            byte dialogID = byte.Parse(table["uiBoxId"].ToString());
+            byte uiBoxId = byte.Parse(table["uiBoxId"].ToString());
             int txtID = int.Parse(table["textId"].ToString());
             byte soundId = byte.Parse(table["soundId"].ToString());
             int eID = int.Parse(table["eventId"].ToString());
             int score = int.Parse(table["score"].ToString());
-            btnList.Add(id, new BtnObject(id,nextId, dialogID, txtID, soundId, eID, score));
+            btnList.Add(id, new BtnObject(id,nextId, uiBoxId, txtID, soundId, eID, score));
         }
         NGUIDebug.Log("BtnListInit:" + btnList.Count);
     }

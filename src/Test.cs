@@ -42,28 +42,28 @@ public class Test : MonoBehaviour
     void InsetItem()
     {
         GameObject go = NGUITools.AddChild(Parent, Item);
-        int heigth = Item.GetComponent<UISprite>().height;
-        go.transform.localPosition = new Vector3(0, curPosY + heigth);
+        int height = Item.GetComponent<UISprite>().height;
+        go.transform.localPosition = new Vector3(0, curPosY + height);
         go.SetActive(true);
         // The panel moves down while its clip offset moves up by the same amount, so the visible
         // area stays fixed as items are added.
         panel.transform.localPosition = new Vector3(0, -240 - offest);
         panel.clipOffset = new Vector2(0, offest);
-        offest += heigth;
-        curPosY = curPosY + heigth;
+        offest += height;
+        curPosY = curPosY + height;
     }
 
     void ReadFile()
     {
-        TextAsset tt = Resources.Load<TextAsset>("ButtonList");
-        ArrayList ss = (ArrayList)NGUIJson.jsonDecode(tt.text);
-        string[] stt = new string[ss.Count];
-        for (int i = 0; i < ss.Count; i++)
+        TextAsset file = Resources.Load<TextAsset>("ButtonList");
+        ArrayList rows = (ArrayList)NGUIJson.jsonDecode(file.text);
+        string[] eventIds = new string[rows.Count];
+        for (int i = 0; i < rows.Count; i++)
         {
-            Hashtable hh = (Hashtable)ss[i];
-            stt[i] = hh["eventId"].ToString();
+            Hashtable row = (Hashtable)rows[i];
+            eventIds[i] = row["eventId"].ToString();
         }
-        File.WriteAllLines(DataBase.dynamicPath + "tmp.txt", stt);
+        File.WriteAllLines(DataBase.dynamicPath + "tmp.txt", eventIds);
         Debug.Log("exprot ok");
     }
 }

@@ -35,10 +35,10 @@ public class ViewChoose
         if (isInit) { return; }
         isInit = true;
         Panel = ViewGlobal.UIRoot.transform.Find("GamePanel/ChoosePanel").gameObject;
-        Transform tt = Panel.transform.Find("Btns");
+        Transform btnParent = Panel.transform.Find("Btns");
         for (int i = 0; i < 4; i++)
         {
-            btns[i] = tt.Find("Btn_" + i);
+            btns[i] = btnParent.Find("Btn_" + i);
             EventDelegate.Set(btns[i].GetComponent<UIButton>().onClick, JumpToStep);
         }
     }
@@ -52,7 +52,7 @@ public class ViewChoose
         SoundManage.MusicPlay(select.musicId);    //加载BGM
         // More than four entries in select.btns would index past the btns array.
         int loops = select.btns.Length;
-        List<Transform> tts = new List<Transform>();      
+        List<Transform> hidden = new List<Transform>();      
         // All four buttons are hidden first so that slots left over from an earlier choice with
         // more buttons do not stay visible.
         for (int i = 0; i < 4; i++) { btns[i].gameObject.SetActive(false); }
@@ -63,19 +63,19 @@ public class ViewChoose
             btns[i].name = select.btns[i].ToString();
             BtnObject btn = PlotData.GetBtn(select.btns[i]);
             btns[i].Find("Label").GetComponent<UILabel>().text = PlotData.GetText(btn.textId);
-            tts.Add(btns[i]);
+            hidden.Add(btns[i]);
         }
         for (int i = 0; i < loops; i++)  //打乱顺序
         {
             // A random remaining button is taken for each slot and then removed from the list, so
             // every shown button lands in a distinct slot in shuffled order.
-            Transform tt = tts[Random.Range(0, tts.Count)];
-            tt.gameObject.SetActive(true);
-            tt.localPosition = new Vector3(0, posY[i]);
+            Transform btn = hidden[Random.Range(0, hidden.Count)];
+            btn.gameObject.SetActive(true);
+            btn.localPosition = new Vector3(0, posY[i]);
             // The scale-from-zero tween grows each button in, and the i * 0.2 delay staggers them,
             // so the third button starts at 0.4 seconds.
-            tt.DOScale(Vector3.zero, 0.3f).From().SetDelay(i * 0.2f);
-            tts.Remove(tt);
+            btn.DOScale(Vector3.zero, 0.3f).From().SetDelay(i * 0.2f);
+            hidden.Remove(btn);
         }
     }
 
@@ -86,10 +86,10 @@ public class ViewChoose
         Panel.SetActive(false);
         int id = int.Parse(UIButton.current.name);
         DialogControl.Instance.JumpToStep(id);
-        BtnObject tt = PlotData.GetBtn(id);
+        BtnObject btn = PlotData.GetBtn(id);
         // An eventId of 1 plays the great effect and 2 plays the bad one; any other value plays
         // nothing.
-        if (tt.eventId == 1) { Effect.Play("Effect_Great", new Vector3(0, 0.3f)); SoundManage.SoundPlay("sound_great"); }
-        if (tt.eventId == 2) {Effect.Play("Effect_Bad",new Vector3(0,0.3f));SoundManage.SoundPlay("sound_bad"); }
+        if (btn.eventId == 1) { Effect.Play("Effect_Great", new Vector3(0, 0.3f)); SoundManage.SoundPlay("sound_great"); }
+        if (btn.eventId == 2) {Effect.Play("Effect_Bad",new Vector3(0,0.3f));SoundManage.SoundPlay("sound_bad"); }
     }
 }

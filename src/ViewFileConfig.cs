@@ -11,7 +11,7 @@ public  class ViewFileConfig
     /// <summary>
     /// Text label that shows file progress. Set by ShowFileLabel.
     /// </summary>
-    static UILabel Lable;
+    static UILabel Label;
 
     /// <summary>
     /// Init runs only the first time. ShowFileLabel needs a prior Open.
@@ -30,7 +30,7 @@ public  class ViewFileConfig
             return;
         isInit = true;
         Panel = ViewGlobal.UIRoot.transform.Find("ConfigPanel").gameObject;
-        Lable = Panel.transform.Find("Label").GetComponent<UILabel>();
+        Label = Panel.transform.Find("Label").GetComponent<UILabel>();
     }
     /// <summary>
     /// 关闭
@@ -45,6 +45,6 @@ public  class ViewFileConfig
     public static void ShowFileLabel(string str)
     {
         // ShowFileLabel overwrites the label text each time; it does not append.
-        Lable.text = str;
+        Label.text = str;
     }
 }

@@ -116,8 +116,8 @@ public class ViewHome
         // Expects twelve buttons named Item_1 to Item_12.
         for (int i = 1; i <13; i++)
         {
-            Transform temp = Grid.Find("Item_"+ i);
-            UIButton btn_Item = temp.GetComponent<UIButton>();
+            Transform item = Grid.Find("Item_"+ i);
+            UIButton btn_Item = item.GetComponent<UIButton>();
             EventDelegate.Set(btn_Item.onClick, ClickItem);
         }
 
@@ -183,18 +183,18 @@ public class ViewHome
     {
         for (int i = 1; i < 13; i++)
         {
-            Transform temp = Grid.Find("Item_" + i);
+            Transform item = Grid.Find("Item_" + i);
             Story curPlot = PlotManage.GetStory(i);            
 
             if (i <= 3)
             {
-                temp.Find("Icon").gameObject.SetActive(curPlot.isLoad);
-                temp.Find("Lock").gameObject.SetActive(!curPlot.isLoad);
+                item.Find("Icon").gameObject.SetActive(curPlot.isLoad);
+                item.Find("Lock").gameObject.SetActive(!curPlot.isLoad);
             }
             else
             {
-                temp.Find("Icon").gameObject.SetActive(curPlot.isPay);
-                temp.Find("Lock").gameObject.SetActive(!curPlot.isPay);
+                item.Find("Icon").gameObject.SetActive(curPlot.isPay);
+                item.Find("Lock").gameObject.SetActive(!curPlot.isPay);
             }
                
 
@@ -202,9 +202,9 @@ public class ViewHome
             // Staggered pop-in by position. Items 1 to 6 start at 0.05, 0.15, … 0.55 s. Items 7 to
             // 12 start at 0.1, 0.2, … 0.6 s.
             if (i <= 6)
-                temp.DOScale(Vector3.zero, 0.4f).From().SetDelay((i * 2 - 1) * 0.05f);
+                item.DOScale(Vector3.zero, 0.4f).From().SetDelay((i * 2 - 1) * 0.05f);
             else
-                temp.DOScale(Vector3.zero, 0.4f).From().SetDelay((i % 7 * 2 + 2) * 0.05f);
+                item.DOScale(Vector3.zero, 0.4f).From().SetDelay((i % 7 * 2 + 2) * 0.05f);
         }
 
         SelectPlot(1);
@@ -265,9 +265,9 @@ public class ViewHome
     /// <param name="id"></param>
     public static void UnlockItem(int id)
     {
-        Transform temp = Grid.Find("Item_" + id);
-        temp.Find("Icon").gameObject.SetActive(true);
-        temp.Find("Lock").gameObject.SetActive(false);
+        Transform item = Grid.Find("Item_" + id);
+        item.Find("Icon").gameObject.SetActive(true);
+        item.Find("Lock").gameObject.SetActive(false);
     }
 
     /// <summary>

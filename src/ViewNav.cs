@@ -13,7 +13,7 @@ public class ViewNav
     /// The three nav pages. Exactly one is tracked in curPanel.
     /// </summary>
     static GameObject Home;
-    static GameObject Stroe;
+    static GameObject Store;
     static GameObject Option;
 
     static GameObject curPanel;
@@ -34,7 +34,7 @@ public class ViewNav
         isInit = true;
         Panel = ViewGlobal.UIRoot.transform.Find("HomePanel").gameObject;
         Home = Panel.transform.Find("Home").gameObject;
-        Stroe = Panel.transform.Find("Store").gameObject;
+        Store = Panel.transform.Find("Store").gameObject;
         Option = Panel.transform.Find("Option").gameObject;
         UIButton btn_Home = Panel.transform.Find("BottomNav/Btn_Home").GetComponent<UIButton>();
         UIButton btn_Store = Panel.transform.Find("BottomNav/Btn_Store").GetComponent<UIButton>();
@@ -55,11 +55,11 @@ public class ViewNav
     }
     static void OpenStore()
     {
-        if (curPanel == Stroe)
+        if (curPanel == Store)
             return;
         curPanel.SetActive(false);
         ViewStore.Open();
-        curPanel = Stroe;
+        curPanel = Store;
     }
     static void OpenOption()
     {

@@ -15,7 +15,7 @@ public class ViewOption
     /// The Off buttons are children of the on/off buttons. When active, they sit over them and
     /// switch the sound back on.
     /// </summary>
-    static UIButton soundoff;
+    static UIButton soundOff;
 
     static UIButton musicOff;
 
@@ -42,11 +42,11 @@ public class ViewOption
         Transform System = Panel.transform.Find("System");
         UIButton btn_sound = System.Find("Sound/Btn_OnOff").GetComponent<UIButton>();
         UIButton btn_Music = System.Find("Music/Btn_OnOff").GetComponent<UIButton>();
-        soundoff = System.Find("Sound/Btn_OnOff/Off").GetComponent<UIButton>();
+        soundOff = System.Find("Sound/Btn_OnOff/Off").GetComponent<UIButton>();
         musicOff = System.Find("Music/Btn_OnOff/Off").GetComponent<UIButton>();
         EventDelegate.Set(btn_sound.onClick, CloseSound);
         EventDelegate.Set(btn_Music.onClick, CloseMusic);
-        EventDelegate.Set(soundoff.onClick, OpenSound);
+        EventDelegate.Set(soundOff.onClick, OpenSound);
         EventDelegate.Set(musicOff.onClick, OpenMusic);
     }
 
@@ -60,7 +60,7 @@ public class ViewOption
     static void CloseSound()
     {
         SoundManage.EnabelSound(false);
-        soundoff.gameObject.SetActive(true);
+        soundOff.gameObject.SetActive(true);
     }
     static void OpenMusic()
     {
@@ -70,6 +70,6 @@ public class ViewOption
     static void OpenSound()
     {
         SoundManage.EnabelSound(true);
-        soundoff.gameObject.SetActive(false);
+        soundOff.gameObject.SetActive(false);
     }
 }
