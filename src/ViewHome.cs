@@ -1,11 +1,11 @@
-/// <summary>
-/// 主页
-/// </summary>
 using UnityEngine;
 using TouchScript.Gestures;
 using DG.Tweening;
 using System;
 
+/// <summary>
+/// 主页
+/// </summary>
 public class ViewHome
 {
     static bool isInit;

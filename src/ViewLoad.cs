@@ -1,10 +1,7 @@
-/// <summary>
-/// 加载界面
-/// </summary>
 using UnityEngine;
 
 /// <summary>
-/// Loading screen.
+/// 加载界面
 /// </summary>
 public  class ViewLoad
 {
